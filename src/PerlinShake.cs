@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PerlinShake : MonoBehaviour
+{
+    public float duration = 0.5f;
+    public float speed = 1.0f;
+    public float magnitude = 0.1f;
+    public bool test;
+
+    public void PlayShake()
+    {
+        // Stopping first keeps a single shake running; a new call restarts the decay.
+        StopAllCoroutines();
+        StartCoroutine("Shake");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Inspector toggle, cleared at once so it fires a single shake.
+        if (test)
+        {
+            test = false;
+            PlayShake();
+        }
+    }
+
+    IEnumerator Shake()
+    {
+
+        float elapsed = 0.0f;
+
+        Vector3 originalCamPos = transform.position;
+
+        // A random offset makes each shake sample a different stretch of noise.
+        float randomStart = Random.Range(-1000.0f, 1000.0f);
+
+        while (elapsed < duration)
+        {
+            elapsed += Time.deltaTime;
+
+            float percentComplete = elapsed / duration;
+            // Full strength for the first half, then a linear fade: at 75% complete, 2*0.75-1 =
+            // 0.5 gives damper 0.5. The clamp holds it at 0 if elapsed overshoots duration.
+            float damper = 1.0f - Mathf.Clamp(2.0f * percentComplete - 1.0f, 0.0f, 1.0f);
+
+            // map noise to [-1, 1]
+            float alpha = randomStart + speed * percentComplete;
+            float x = Util.Noise.GetNoise(alpha, 0.0, 0.0) * 2.0f - 1.0f;
+            float y = Util.Noise.GetNoise(0.0, alpha, 0.0) * 2.0f - 1.0f;
+
+            x *= magnitude * damper;
+            y *= magnitude * damper;
+
+            transform.position = new Vector3(x, y, originalCamPos.z);
+
+            yield return null;
+        }
+
+        transform.position = originalCamPos;
+    }
+}
