@@ -44,7 +44,7 @@ public class CallAndroidUtil
             using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 //调用非静态方法
-                return jo.Call<Object>(method, args);
+                return jo.Call<object>(method, args);
             }
         }
     }

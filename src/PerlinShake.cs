@@ -32,7 +32,7 @@ public class PerlinShake : MonoBehaviour
 
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = transform.position;
+        Vector3 originalCamPos = transform.localPosition;
 
         // A random offset makes each shake sample a different stretch of noise.
         float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -54,11 +54,11 @@ public class PerlinShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            transform.position = new Vector3(x, y, originalCamPos.z);
+            transform.localPosition = new Vector3(x, y, originalCamPos.z);
 
             yield return null;
         }
 
-        transform.position = originalCamPos;
+        transform.localPosition = originalCamPos;
     }
 }
