@@ -244,7 +244,7 @@ public static class Scenes
         swing.forceToAdd = PendulumScript.addForce.positive;
         var hang = Make("Hang", V(0, 4, 0), pendulum, "Hang");
         hang.transform.localRotation = Quaternion.Euler(0, 0, 180);
-        Box(hang, V(1.5f, 3, 1.5f), true);
+        Box(hang, V(1.5f, 3.5f, 1.5f), true);
         Make("Left", V(-0.5f, -1.2f, 0), hang);
         Make("Right", V(1, -1.2f, 0), hang);
 
