@@ -113,13 +113,11 @@ namespace UnityEngine
     public class Collision
     {
         public Transform transform;
-        public Collider collider;
     }
 
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
         public Collider collider;
         public Transform transform => collider?.owner;
     }
@@ -158,7 +156,7 @@ namespace UnityEngine
                 best = enter;
                 Vector3 n = Vector3.zero;
                 n[axis] = d[axis] > 0 ? -1 : 1;
-                hitInfo = new RaycastHit { point = origin + dir * enter, normal = c.transform.rotation * n, distance = enter, collider = c };
+                hitInfo = new RaycastHit { point = origin + dir * enter, normal = c.transform.rotation * n, collider = c };
             }
             return hitInfo.collider != null;
         }
@@ -219,7 +217,7 @@ namespace UnityEngine
                 if (!contacts.Contains((a, b)))
                 {
                     if (trigger) Notify("OnTriggerEnter", a, b, b, a);
-                    else Notify("OnCollisionEnter", a, b, new Collision { transform = b.owner, collider = b }, new Collision { transform = a.owner, collider = a });
+                    else Notify("OnCollisionEnter", a, b, new Collision { transform = b.owner }, new Collision { transform = a.owner });
                 }
                 if (trigger) Notify("OnTriggerStay", a, b, b, a);
             }
