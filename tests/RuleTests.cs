@@ -44,6 +44,5 @@ public class RuleTests : Play
         Assert.True(values.Max() - values.Min() > 0.3f);
         for (int i = 1; i < values.Count; i++) Assert.True(System.Math.Abs(values[i] - values[i - 1]) < 0.1f);
         Assert.Equal(Util.Noise.GetNoise(12.3, -4.5, 6.7), Util.Noise.GetNoise(12.3, -4.5, 6.7));
-        Assert.Equal(0.5f, Util.Noise.GetNoise(3, 4, 5));
     }
 }

@@ -38,6 +38,9 @@ namespace Util
 
         public static float GetNoise(double x, double y, double z)
         {
+            // The lattice is shifted off whole coordinates: there the noise is always 0, so a line
+            // along one axis at whole coordinates (as PerlinShake samples) could stay flat.
+            x += 0.31; y += 0.47; z += 0.73;
             double fx = System.Math.Floor(x), fy = System.Math.Floor(y), fz = System.Math.Floor(z);
             int X = (int)fx & 255, Y = (int)fy & 255, Z = (int)fz & 255;
             x -= fx; y -= fy; z -= fz;
