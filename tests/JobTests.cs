@@ -9,9 +9,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>A new launch on the menu for each test, with its own saved settings.</summary>
-public abstract class Play
+public abstract class Play : IDisposable
 {
     protected readonly StringWriter console = new StringWriter();
+
+    public void Dispose() => File.Delete(PlayerPrefs.path);
 
     protected Play()
     {
