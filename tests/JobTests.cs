@@ -97,7 +97,7 @@ public class JobTests : Play
         Run("frames 60");
         Assert.True(Body.velocity.magnitude < 0.1f);
         Run("frames 120 Horizontal=-1 Use");
-        Assert.True(Get<Animator>("Player").GetBool("CrazyRun"));
+        Assert.True((bool)Get<Animator>("Player").parameters["CrazyRun"]);
         Assert.True(Body.velocity.magnitude > 7);
     }
 
@@ -133,7 +133,7 @@ public class JobTests : Play
         Assert.Equal(PlayerMotor.state.idle, Motor.playerState);
         Run("frames 40 Vertical=1", "frames 1 Vertical=1 FrontJump");
         Assert.Equal(PlayerMotor.state.frontJump, Motor.playerState);
-        Assert.True(Get<Animator>("Player").GetBool("FrontJump"));
+        Assert.True((bool)Get<Animator>("Player").parameters["FrontJump"]);
         Run("frames 100");
         Run("frames 2 FrontJump");
         Assert.Equal(PlayerMotor.state.idle, Motor.playerState);
@@ -171,7 +171,7 @@ public class JobTests : Play
         Assert.Equal(PlayerMotor.state.walljump, Motor.playerState);
         Assert.True(Body.velocity.x > 5);
         Assert.Equal("WallJump", Get<Animator>("Player").state);
-        Assert.False(Get<Animator>("Player").GetBool("WallJump"));
+        Assert.False((bool)Get<Animator>("Player").parameters["WallJump"]);
     }
 
     [Fact]

@@ -71,7 +71,6 @@ namespace UnityEngine
             if (inScene) Engine.roots.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
