@@ -75,9 +75,8 @@ public class GManager : MonoBehaviour {
 		if(health>maxHealth)
 			health=maxHealth;
 
-		// Exactly 0 health does not end the game. With maxCoins at 0, coins >= maxCoins holds from
-		// the first frame.
-		if(health<0 || coins>=maxCoins)
+		// With maxCoins at 0, coins >= maxCoins holds from the first frame.
+		if(health<=0 || coins>=maxCoins)
             gameOverImg.gameObject.SetActive(true);
         
 		
@@ -124,9 +123,8 @@ public class GManager : MonoBehaviour {
             sign.GetComponent<SignScript>().available = false;
             sign.GetComponent<ParticleSystem>().enableEmission= false;
         }
-        // This keeps the caller's list itself, not a copy, so HideSignText's Clear empties the
-        // caller's list too.
-        signTxt=txt;
+        // A copy, so HideSignText's Clear leaves the caller's lines for the next time.
+        signTxt=new List<string>(txt);
         // Shows from indexToShow. An empty list makes this indexer throw.
         dialogText.text = signTxt[indexToShow];
         signCanvasGroup.alpha=1;

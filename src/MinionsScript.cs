@@ -35,7 +35,7 @@ public class MinionsScript : MonoBehaviour {
                     animator.SetInteger("Anim",1);
                     minionState = state.walking;
                     machineTimer=0;
-                    toPosition = new Vector3(Random.Range(-6f,6f),transform.position.y,Random.Range(-6f,6f));
+                    toPosition = new Vector3(Random.Range(-6f,6f),0,Random.Range(-6f,6f));
                     Vector3 dir = transform.position + toPosition - transform.position;
                     transform.LookAt(toPosition + transform.position);
                     dir = dir.normalized;

@@ -8,11 +8,16 @@ public class PerlinShake : MonoBehaviour
     public float speed = 1.0f;
     public float magnitude = 0.1f;
     public bool test;
+    Vector3 originalCamPos;
+    bool shaking;
 
     public void PlayShake()
     {
-        // Stopping first keeps a single shake running; a new call restarts the decay.
+        // Stopping first keeps a single shake running; a new call puts the object back and
+        // restarts the decay.
         StopAllCoroutines();
+        if (shaking)
+            transform.localPosition = originalCamPos;
         StartCoroutine("Shake");
     }
 
@@ -32,7 +37,8 @@ public class PerlinShake : MonoBehaviour
 
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = transform.localPosition;
+        originalCamPos = transform.localPosition;
+        shaking = true;
 
         // A random offset makes each shake sample a different stretch of noise.
         float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -54,11 +60,12 @@ public class PerlinShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            transform.localPosition = new Vector3(x, y, originalCamPos.z);
+            transform.localPosition = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
         transform.localPosition = originalCamPos;
+        shaking = false;
     }
 }

@@ -554,6 +554,7 @@ public class PlayerMotor : MonoBehaviour
         if (Physics.Raycast(transform.position, transform.forward, out hit, 2))
         {
             Debug.Log("3");
+            jumpTimer = Time.time;
             Rigidbody rb = GetComponent<Rigidbody>();
             Vector3 dir = (transform.position + hit.normal * 5) - transform.position;
             dir = dir.normalized;

@@ -172,6 +172,14 @@ public class JobTests : Play
         Assert.True(Body.velocity.x > 5);
         Assert.Equal("WallJump", Get<Animator>("Player").state);
         Assert.False((bool)Get<Animator>("Player").parameters["WallJump"]);
+
+        // Pressed while sliding down the wall just above the floor, long after the last jump.
+        Run("frames 60");
+        Place("Player", -9.1f, 0.91f, 12, 270);
+        Body.velocity = new Vector3(0, -3, 0);
+        Run("frames 20 Jump");
+        Assert.Equal(PlayerMotor.state.walljump, Motor.playerState);
+        Assert.True(Body.velocity.x > 5);
     }
 
     [Fact]
@@ -292,16 +300,19 @@ public class JobTests : Play
         Level();
         Transform shake = Obj("CameraShake").transform;
         Run("frames 60");
+        Vector3 rest = shake.localPosition = new Vector3(0.5f, 0.25f, 0);
         Get<PerlinShake>("CameraShake").PlayShake();
         float most = 0;
         for (int i = 0; i < 35; i++)
         {
             Run("frames 1");
-            most = Math.Max(most, shake.localPosition.magnitude);
-            Assert.True(shake.localPosition.magnitude <= 0.15f);
+            most = Math.Max(most, (shake.localPosition - rest).magnitude);
+            Assert.True((shake.localPosition - rest).magnitude <= 0.15f);
+            if (i == 10) Get<PerlinShake>("CameraShake").PlayShake();
         }
         Assert.True(most > 0.001f);
-        Assert.Equal(Vector3.zero, shake.localPosition);
+        Run("frames 10");
+        Assert.Equal(rest, shake.localPosition);
     }
 
     [Fact]
@@ -328,6 +339,12 @@ public class JobTests : Play
         Get<Rigidbody>("GrabBox").velocity = new Vector3(0, 0, 9);
         Run("frames 3");
         Assert.Equal(MinionsScript.state.damaged, minion.minionState);
+        Assert.Equal("Ouch!", Get<Text>("DialogueText").text);
+        Run("click Continue", "click Continue", "frames 70");
+        at = Obj("Minion").transform.position;
+        Place("GrabBox", at.x, 1, at.z - 1.5f);
+        Get<Rigidbody>("GrabBox").velocity = new Vector3(0, 0, 9);
+        Run("frames 3");
         Assert.Equal("Ouch!", Get<Text>("DialogueText").text);
         Run("click Continue", "click Continue", "frames 70");
         at = Obj("Minion").transform.position;

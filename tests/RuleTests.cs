@@ -24,10 +24,10 @@ public class RuleTests : Play
     }
 
     [Theory]
-    [InlineData(0f, 4, false)]
-    [InlineData(-1f, 4, true)]
+    [InlineData(1f, 4, false)]
+    [InlineData(0f, 4, true)]
     [InlineData(100f, 0, true)]
-    public void GameOverNeedsHealthBelowZeroOrAllCoins(float health, int maxCoins, bool over)
+    public void GameOverNeedsNoHealthLeftOrAllCoins(float health, int maxCoins, bool over)
     {
         var manager = Level();
         manager.health = health;
