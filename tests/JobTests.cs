@@ -334,19 +334,18 @@ public class JobTests : Play
     {
         Level();
         var minion = Get<MinionsScript>("Minion");
-        Vector3 at = Obj("Minion").transform.position;
-        Place("GrabBox", at.x, 1, at.z - 1.5f);
-        Get<Rigidbody>("GrabBox").velocity = new Vector3(0, 0, 9);
-        Run("frames 3");
-        Assert.Equal(MinionsScript.state.damaged, minion.minionState);
-        Assert.Equal("Ouch!", Get<Text>("DialogueText").text);
-        Run("click Continue", "click Continue", "frames 70");
-        at = Obj("Minion").transform.position;
-        Place("GrabBox", at.x, 1, at.z - 1.5f);
-        Get<Rigidbody>("GrabBox").velocity = new Vector3(0, 0, 9);
-        Run("frames 3");
-        Assert.Equal("Ouch!", Get<Text>("DialogueText").text);
-        Run("click Continue", "click Continue", "frames 70");
+        Vector3 at;
+        // The second hit shows the same lines again.
+        for (int hit = 0; hit < 2; hit++)
+        {
+            at = Obj("Minion").transform.position;
+            Place("GrabBox", at.x, 1, at.z - 1.5f);
+            Get<Rigidbody>("GrabBox").velocity = new Vector3(0, 0, 9);
+            Run("frames 3");
+            Assert.Equal(MinionsScript.state.damaged, minion.minionState);
+            Assert.Equal("Ouch!", Get<Text>("DialogueText").text);
+            Run("click Continue", "click Continue", "frames 70");
+        }
         at = Obj("Minion").transform.position;
         Place("Player", at.x, 0.5f, at.z - 1.2f);
         Motor.playerState = PlayerMotor.state.frontJump;
