@@ -73,8 +73,6 @@ public class FrontColliderMotor : MonoBehaviour {
                         Debug.Log("LIMIT REACHED");
                         grabbedObj.transform.rotation = transform.rotation;
                         
-                        Rigidbody grObj = grabbedObj.GetComponent<Rigidbody>();
-                        
                         FixedJoint fixedJoint = grabbedObj.gameObject.AddComponent(typeof(FixedJoint)) as FixedJoint;
                         fixedJoint.connectedBody = this.GetComponent<Rigidbody>();
                         

@@ -21,6 +21,6 @@ public class HealthBar : MonoBehaviour {
     /// </summary>
     public void UpdateHealthFill(float fill){
         animator.SetBool("Active",true);
-        healthImage.fillAmount=(fill);
+        healthImage.fillAmount=fill;
     }
 }

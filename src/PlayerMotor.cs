@@ -141,8 +141,8 @@ public class PlayerMotor : MonoBehaviour
         float vertical = 0;
         // In 2D view the forward axis is ignored.
         if (!view2d)
-            vertical = ETCInput.GetAxis("Vertical"); ;
-        float horizontal = ETCInput.GetAxis("Horizontal"); ;
+            vertical = ETCInput.GetAxis("Vertical");
+        float horizontal = ETCInput.GetAxis("Horizontal");
 
         // Falling below y = -10 costs 50 health (skipped while still invulnerable), drops any
         // grabbed object and respawns idle at the start position.
@@ -355,7 +355,7 @@ public class PlayerMotor : MonoBehaviour
             if (rigidBody.velocity.magnitude > maxSpeed * 4)
             {
                 Vector3 cappedVelocity = rigidBody.velocity.normalized * maxSpeed * 4;
-                rigidBody.velocity = new Vector3(cappedVelocity.x, cappedVelocity.y, cappedVelocity.z);
+                rigidBody.velocity = cappedVelocity;
             }
             else
             {
