@@ -87,8 +87,8 @@ public class PlayerMotor : MonoBehaviour
     public int flickerRepeat = 5;
     Color initColor;
     bool changeValue;
-    float flicketTime;
-    int flickerCicles;
+    float flickerFrames;
+    int flickerCycles;
     public ParticleSystem smokeParticle;
     public ParticleSystem dmgParticles;
 
@@ -619,7 +619,7 @@ public class PlayerMotor : MonoBehaviour
         dmgParticles.enableEmission = false;
         // Resets color and flicker count for the next hit.
         meshRenderer.material.SetColor("_RimColor", initColor);
-        flickerCicles = 0;
+        flickerCycles = 0;
         onDamage = false;
     }
 
@@ -630,11 +630,11 @@ public class PlayerMotor : MonoBehaviour
     /// </summary>
     void FlickerEffect()
     {
-        flicketTime++;
-        if(flicketTime> 5 && flickerCicles <= flickerRepeat)
+        flickerFrames++;
+        if(flickerFrames> 5 && flickerCycles <= flickerRepeat)
         {
-            flicketTime = 0;
-            flickerCicles++;
+            flickerFrames = 0;
+            flickerCycles++;
             if(Time.timeScale == 0)
             {
                 Time.timeScale = 1;
