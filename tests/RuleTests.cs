@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, where a fault would hide.</summary>
+/// <summary>The rules the play rests on, where a fault would hide.</summary>
 public class RuleTests : Play
 {
     [Fact]

@@ -47,9 +47,9 @@ public abstract class Play : IDisposable
 }
 
 /// <summary>
-/// The 23 jobs, played through the scenes the start builds and the commands a player types.
+/// What the player does, played through the scenes the start builds and the commands a player types.
 /// </summary>
-public class JobTests : Play
+public class GameplayTests : Play
 {
     [Fact]
     public void MenuStartReachesTheActivityThenLoadsTheLevel()
