@@ -24,7 +24,7 @@ public static class Game
     }
 
     static T Find<T>(string name) where T : Component =>
-        Engine.Objects(true).Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        Engine.ActiveObjects().Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     /// <summary>Runs one line of input; returns an error text, or null.</summary>
     public static string Command(string line)
@@ -68,7 +68,7 @@ public static class Game
         s.AppendLine($"-- time {Time.time:0.00} timeScale {Time.timeScale} fullScreen {UnityEngine.Screen.fullScreen} volume {AudioListener.volume}" +
             $" | EasyTouch cameras [{string.Join(", ", EasyTouch.cameras.Select(c => c.name))}] autoSelect {EasyTouch.enableAutoSelect}" +
             $" autoUpdate {EasyTouch.autoUpdatePickedObject} pickable 0x{EasyTouch.Get3DPickableLayer().value:X}");
-        foreach (var go in Engine.Objects(true))
+        foreach (var go in Engine.ActiveObjects())
         {
             int depth = 0;
             for (var t = go.transform.parent; t != null; t = t.parent) depth++;

@@ -213,18 +213,18 @@ namespace UnityEngine
         internal class Routine { public MonoBehaviour owner; public IEnumerator body; public float wakeAt; }
         static float fixedTime;
 
-        public static IEnumerable<GameObject> Objects(bool activeOnly = false)
+        /// <summary>The active objects of the running scene, each parent before its children.</summary>
+        public static IEnumerable<GameObject> ActiveObjects()
         {
             var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
             while (stack.Count > 0)
             {
                 var g = stack.Pop();
-                if (activeOnly && !g.activeSelf) continue;
+                if (!g.activeSelf) continue;
                 yield return g;
                 for (int i = g.transform.children.Count - 1; i >= 0; i--) stack.Push(g.transform.children[i].gameObject);
             }
         }
-        internal static IEnumerable<GameObject> ActiveObjects() => Objects(true);
 
         /// <summary>Drops the running scene, as loading another one does.</summary>
         public static void Clear()
