@@ -12,15 +12,15 @@ public class RuleTests : Play
     {
         var manager = Level();
         manager.continueGame();
-        Assert.Equal(0, GameObject.Find("Dialogue").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(0, Get<CanvasGroup>("Dialogue").alpha);
 
-        manager.ShowSignText(new List<string> { "only" }, GameObject.Find("Sign").transform);
+        manager.ShowSignText(new List<string> { "only" }, Obj("Sign").transform);
         manager.continueGame();
-        Assert.Equal(0, GameObject.Find("Dialogue").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(0, Get<CanvasGroup>("Dialogue").alpha);
         Assert.Equal(1, Time.timeScale);
         var lines = new List<string> { "first", "second" };
-        manager.ShowSignText(lines, GameObject.Find("Sign").transform);
-        Assert.Equal("first", GameObject.Find("DialogueText").GetComponent<Text>().text);
+        manager.ShowSignText(lines, Obj("Sign").transform);
+        Assert.Equal("first", Get<Text>("DialogueText").text);
     }
 
     [Theory]
@@ -32,8 +32,8 @@ public class RuleTests : Play
         var manager = Level();
         manager.health = health;
         manager.maxCoins = maxCoins;
-        Game.Command("frames 1");
-        Assert.Equal(over, GameObject.Find("UI").transform.Find("GameOver").gameObject.activeSelf);
+        Run("frames 1");
+        Assert.Equal(over, Obj("UI").transform.Find("GameOver").gameObject.activeSelf);
     }
 
     [Fact]
